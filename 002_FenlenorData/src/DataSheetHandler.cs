@@ -280,7 +280,7 @@ namespace Fenlenor.Data
 			text = text + m_dataSheet.Name + " " + m_dataSheet.Version + "\r\n\r\n";
 			text += "Maya compatibility: " + GetAllVersionsString();
 			text += "\r\nStartup Script: ";
-			if ( m_dataSheet.UserSetupLines != "" )
+			if ( IncludesStartupScript() )
 			{
 				text += "Yes";
 			}

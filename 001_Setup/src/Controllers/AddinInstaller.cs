@@ -23,6 +23,11 @@ namespace Setup.Controllers
 
         public const String DATAFILE = "data.msx";
 
+        /// <summary>
+        /// The Add-in Manager's record of the installed versions, beside its data file.
+        /// </summary>
+        public const String RECORDFILE = "installed.msr";
+
         DataSheetHandler m_DataSheetHandler;
 
         Setup.Data.VersionInstallInfo m_InstallInfo;

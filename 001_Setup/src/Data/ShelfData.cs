@@ -2,6 +2,7 @@ using System;
 
 namespace Setup.Data
 {
+    [Serializable]
     public class ShelfData
     {
         const string SHELF_FILE_PREFIX = "shelf_";

@@ -5,7 +5,7 @@ namespace Setup.UI
 	using System.ComponentModel;
 	using System.Windows.Forms;
 
-	using Setup.Controllers;
+	using global::Setup.Controllers;
 	
 	public class CloseProcessForm : System.Windows.Forms.Form
 	{

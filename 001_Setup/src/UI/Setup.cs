@@ -237,6 +237,7 @@ namespace Setup.UI
             {
                 case SetupControl.States.Installation: UpdateInstallation(); break;
                 case SetupControl.States.StartSetup: UpdateStartSetup(); break;
+                case SetupControl.States.StartMSXMissing: UpdateMSXMissing(); break;
                 case SetupControl.States.StartAddinManager: UpdateStartAddinManager(); break;
                 case SetupControl.States.OnlineUpdate: UpdateOnlineUpdate(); break;
                 case SetupControl.States.Removal: UpdateRemoval(); break;
@@ -290,6 +291,8 @@ namespace Setup.UI
         private void UpdateInstallation()
         {
             m_btnPrevious.Enabled = false;
+            m_btnNext.Enabled = false;
+            m_btnExit.Enabled = false;
             if (m_tbxInstall.Text != "" || m_tbxInstall.Text != null)
                 m_tbxInstall.Text = "";
         }
