@@ -23,6 +23,8 @@ namespace Tests
             wizard = Start();
             Assert.Equal("MSX Missing", wizard.Page);
             Assert.False(wizard.Get<Button>("m_btnNext").Enabled);
+            wizard.Click("m_btnPrevious");
+            Assert.Equal("MSX Missing", wizard.Page);
         }
 
         [Fact]

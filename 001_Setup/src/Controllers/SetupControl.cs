@@ -139,6 +139,9 @@ namespace Setup.Controllers
 
         public void WizardPrevious()
         {
+            // The "MSX Missing" page has no package, and no page before it.
+            if (m_DataSheetHandler == null)
+                return;
             List<States> pages = GetPages();
             int index = pages.IndexOf(m_State);
             if (index > 0)
