@@ -76,10 +76,9 @@ namespace Tests
             return path;
         }
 
-        public Package Save(string path)
+        public void Save(string path)
         {
             Handler.SerializeData(path);
-            return this;
         }
     }
 }

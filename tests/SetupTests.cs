@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void StartShowsThePackageOrTheMissingPage()
         {
-            WritePackage(null, Wizard.DataFile, "1.0");
+            WritePackage(NewPackage(true, null), Wizard.DataFile, "1.0");
             Wizard wizard = Start();
             Assert.Equal("Welcome", wizard.Page);
             Assert.Equal("Hello Setup Wizard", wizard.Form.Text);

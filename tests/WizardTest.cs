@@ -29,18 +29,15 @@ namespace Tests
         }
 
         /// <summary>
-        /// Writes the package to the path, version 1.0 unless another is given.
+        /// Writes the package to the path as the given version.
         /// </summary>
-        internal Package WritePackage(Package package, string path, string version)
+        internal void WritePackage(Package package, string path, string version)
         {
             Close();
             TestFolders.InitLog(TestFolders.Make());
-            if (package == null)
-                package = new Package(true, null, "2011", "2012");
             package.Handler.SetGeneralInfo("Hello", version, "Me", "Greets");
             package.Save(path);
             Logger.Close();
-            return package;
         }
 
         internal Package NewPackage(bool manager, string dataUrl)
