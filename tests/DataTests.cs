@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Fenlenor.Data;
 using Xunit;
 
@@ -23,6 +25,17 @@ namespace Tests
         {
             string path = Path.Combine(m_dir, name);
             File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>
+        /// A file in the data's format that holds another object than a data sheet.
+        /// </summary>
+        string WriteOther(string name)
+        {
+            string path = Path.Combine(m_dir, name);
+            using (FileStream fs = File.Create(path))
+                new BinaryFormatter().Serialize(fs, new List<string> { "not a sheet" });
             return path;
         }
 
@@ -129,6 +142,7 @@ namespace Tests
             Assert.Null(reopened.GetFileBytes("2011", VersionData.FileTypes.Script, 0));
 
             Assert.False(reopened.LoadProject(Write("junk.mpj", "not a project")));
+            Assert.False(reopened.LoadProject(WriteOther("other.mpj")));
         }
 
         [Fact]
@@ -150,6 +164,7 @@ namespace Tests
             Assert.Equal("hello;", read.GetUserSetupLines());
 
             Assert.Null(DataSheetHandler.FromData(Write("junk.msx", "not a package")));
+            Assert.Null(DataSheetHandler.FromData(WriteOther("other.msx")));
             Assert.Null(DataSheetHandler.FromData(Path.Combine(m_dir, "missing.msx")));
         }
     }

@@ -401,10 +401,12 @@ namespace Fenlenor.Data
 			try
 			{
 				QCenter.Logger.Log(this, "Serializing Project");
-				Stream fs = File.Open(filename, System.IO.FileMode.Create);
-				BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File));
-				binary.Serialize(fs, m_dataSheet);
-				fs.Close();
+				using ( Stream fs = File.Open(filename, System.IO.FileMode.Create) )
+				{
+					BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File));
+					binary.Serialize(fs, m_dataSheet);
+					fs.Close();
+				}
 			}
 			catch(Exception e)
 			{
@@ -418,10 +420,12 @@ namespace Fenlenor.Data
 			try
 			{
 				QCenter.Logger.Log(this, "Serializing Data");
-				Stream fs = File.Open(filename, System.IO.FileMode.Create);
-				BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.CrossMachine));
-				binary.Serialize(fs, m_dataSheet);
-				fs.Close();
+				using ( Stream fs = File.Open(filename, System.IO.FileMode.Create) )
+				{
+					BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.CrossMachine));
+					binary.Serialize(fs, m_dataSheet);
+					fs.Close();
+				}
 			}
 			catch(Exception e)
 			{
@@ -441,10 +445,13 @@ namespace Fenlenor.Data
 		{
 			try
 			{
-				FileStream fs = File.OpenRead(filename);
-				BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File));
-				m_dataSheet = binary.Deserialize(fs) as DataSheet;
-				fs.Close();
+				using ( FileStream fs = File.OpenRead(filename) )
+				{
+					BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File));
+					binary.Binder = new DataSheetBinder();
+					m_dataSheet = binary.Deserialize(fs) as DataSheet;
+					fs.Close();
+				}
 			}
 			catch ( Exception e)
 			{
@@ -468,10 +475,13 @@ namespace Fenlenor.Data
 			try
 			{
 				QCenter.Logger.Log(dataHandler, "Derializing Data");	
-				FileStream fs = File.OpenRead(filename);
-				BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.CrossMachine));
-				dataHandler.m_dataSheet = binary.Deserialize(fs) as DataSheet;
-				fs.Close();
+				using ( FileStream fs = File.OpenRead(filename) )
+				{
+					BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.CrossMachine));
+					binary.Binder = new DataSheetBinder();
+					dataHandler.m_dataSheet = binary.Deserialize(fs) as DataSheet;
+					fs.Close();
+				}
 				
 				return dataHandler;
 			}
@@ -495,6 +505,7 @@ namespace Fenlenor.Data
 			{
 				QCenter.Logger.Log(this, "Deserializing Project");
 				BinaryFormatter binary = new BinaryFormatter(null, new StreamingContext(StreamingContextStates.File));
+				binary.Binder = new DataSheetBinder();
 				DataSheet dataSheet = binary.Deserialize(fs) as DataSheet;
 				fs.Close();
 				name = dataSheet.Name;
@@ -509,6 +520,24 @@ namespace Fenlenor.Data
 			}
 			return name;
 		}
+
+		/// <summary>
+		/// Lets a project or data file make only the data's own types and the Guid that it holds;
+		/// any other type in the file stops the read.
+		/// </summary>
+		private class DataSheetBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = typeof(DataSheet).Assembly.GetType(typeName);
+				if ( type == null && typeName == typeof(Guid).FullName )
+					type = typeof(Guid);
+				if ( type == null )
+					throw new SerializationException("Unexpected type in the file: " + typeName);
+				return type;
+			}
+		}
+
 		public void AddReadMeFile(string path)
 		{
 			if ( path == null )

@@ -85,12 +85,13 @@ namespace Fenlenor.Data
 			try
 			{   
 
-				FileStream fileStream = File.OpenRead( this.m_sPath );
-
-				// Gets the contents inside an array of binary data.
-				m_aContents = new byte[fileStream.Length];
-				fileStream.Read( m_aContents, 0, (int) fileStream.Length );
-				fileStream.Close();
+				using ( FileStream fileStream = File.OpenRead( this.m_sPath ) )
+				{
+					// Gets the contents inside an array of binary data.
+					m_aContents = new byte[fileStream.Length];
+					fileStream.Read( m_aContents, 0, (int) fileStream.Length );
+					fileStream.Close();
+				}
 			}
 			catch (Exception )
 			{

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 
 using QCenter = Fenlenor.QCenter;
@@ -109,9 +110,9 @@ namespace Fenlenor.Data
 			{
 				i = vNew.LastIndexOf("-x64");
 				if ( i  != -1 )
-					v2 = float.Parse( vNew.Remove( vNew.LastIndexOf("-x64"), "-x64".Length ) );
+					v2 = float.Parse( vNew.Remove( vNew.LastIndexOf("-x64"), "-x64".Length ), CultureInfo.InvariantCulture );
 				else
-					v2 = float.Parse( vNew );
+					v2 = float.Parse( vNew, CultureInfo.InvariantCulture );
 
 			}
 			catch(Exception e)
@@ -134,9 +135,9 @@ namespace Fenlenor.Data
 			{
 				i = vOld.LastIndexOf("-x64");
 				if ( i  != -1 )
-					v1 = float.Parse( vOld.Remove( vOld.LastIndexOf("-x64"), "-x64".Length ) );
+					v1 = float.Parse( vOld.Remove( vOld.LastIndexOf("-x64"), "-x64".Length ), CultureInfo.InvariantCulture );
 				else
-					v1 = float.Parse( vOld );
+					v1 = float.Parse( vOld, CultureInfo.InvariantCulture );
 			}
 			catch(Exception e)
 			{
