@@ -94,6 +94,9 @@ namespace Tests
             ListBox versions = wizard.Get<ListBox>("_lbxAddinVersions");
             Assert.Equal(new[] { "Hello For Maya 2011", "Hello For Maya 2012" }, new[] { versions.Items[0].ToString(), versions.Items[1].ToString() });
             versions.SelectedIndex = 0;
+            versions.SelectedIndex = -1;
+            Assert.False(wizard.Get<Button>("m_btnNext").Enabled);
+            versions.SelectedIndex = 0;
             wizard.Next();
             Assert.Equal("Installation", wizard.Page);
             Assert.True(wizard.WaitForInstallation());

@@ -292,9 +292,11 @@ namespace Setup.Controllers
                     PublishUpdate("- Copying " + fileName + "...");
                     
                     byte[] fileBytes = m_DataSheetHandler.GetFileBytes(m_InstallInfo.Version, type, i);
-                    FileStream fs = new FileStream(ResolveTargetPath(GetSubPath(type), fileName), FileMode.Create);
-                    fs.Write(fileBytes, 0, fileBytes.Length);
-                    fs.Close();
+                    using (FileStream fs = new FileStream(ResolveTargetPath(GetSubPath(type), fileName), FileMode.Create))
+                    {
+                        fs.Write(fileBytes, 0, fileBytes.Length);
+                        fs.Close();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -396,9 +398,11 @@ namespace Setup.Controllers
                     while (iconBytes != null)
                     {
                         PublishUpdate("- Copying " + m_DataSheetHandler.GetIconFilename(i));
-                        FileStream fs = new FileStream(ResolveTargetPath(m_InstallInfo.IconsPath, m_DataSheetHandler.GetIconFilename(i)), FileMode.Create);
-                        fs.Write(iconBytes, 0, iconBytes.Length);
-                        fs.Close();
+                        using (FileStream fs = new FileStream(ResolveTargetPath(m_InstallInfo.IconsPath, m_DataSheetHandler.GetIconFilename(i)), FileMode.Create))
+                        {
+                            fs.Write(iconBytes, 0, iconBytes.Length);
+                            fs.Close();
+                        }
                         iconBytes = m_DataSheetHandler.GetIconFileBytes(++i);
                     }
                 }
@@ -504,14 +508,16 @@ namespace Setup.Controllers
                     {
                         int i = 0;
                         String fileName = m_DataSheetHandler.GetFileName(m_InstallInfo.Version, VersionData.FileTypes.Plugin, i);
-                        StreamWriter sw = System.IO.File.AppendText(pluginPrefsPath);
-                        while (fileName != null)
+                        using (StreamWriter sw = System.IO.File.AppendText(pluginPrefsPath))
                         {
-                            String pluginName = fileName.Substring(0, fileName.LastIndexOf("."));
-                            sw.Write("evalDeferred(\"autoLoadPlugin(\\\"\\\"" + ", " + "\\\"" + pluginName + "\\\", " + "\\\"" + pluginName + "\\\")\"); \n");
-                            fileName = m_DataSheetHandler.GetFileName(m_InstallInfo.Version, VersionData.FileTypes.Plugin, ++i);
+                            while (fileName != null)
+                            {
+                                String pluginName = fileName.Substring(0, fileName.LastIndexOf("."));
+                                sw.Write("evalDeferred(\"autoLoadPlugin(\\\"\\\"" + ", " + "\\\"" + pluginName + "\\\", " + "\\\"" + pluginName + "\\\")\"); \n");
+                                fileName = m_DataSheetHandler.GetFileName(m_InstallInfo.Version, VersionData.FileTypes.Plugin, ++i);
+                            }
+                            sw.Close();
                         }
-                        sw.Close();
                     }
                     else
                     {
@@ -537,6 +543,7 @@ namespace Setup.Controllers
         private bool UnpatchShelves()
         {
             Logger.Log(this, "Unpatching Shelves");
+            StreamReader sr = null;
             try
             {
                 if (m_DataSheetHandler.IncludesShelfButtons() && m_InstallInfo.TargetShelf != null && File.Exists(m_InstallInfo.TargetShelf.Path))
@@ -548,7 +555,7 @@ namespace Setup.Controllers
                     {
                         String goodLines = "";
                         String label = button.Label;
-                        StreamReader sr = File.OpenText(m_InstallInfo.TargetShelf.Path);
+                        sr = File.OpenText(m_InstallInfo.TargetShelf.Path);
                         String input;
                         while ((input = sr.ReadLine()) != null)
                         {
@@ -604,6 +611,11 @@ namespace Setup.Controllers
                 PublishUpdate(e.Message);
 
                 return false;
+            }
+            finally
+            {
+                if (sr != null)
+                    sr.Close();
             }
 
             return true;
@@ -699,6 +711,7 @@ namespace Setup.Controllers
         private bool UnpatchStartup()
         {
             Logger.Log(this, "Unpatching Startup");
+            StreamReader sr = null;
             try
             {
 
@@ -713,7 +726,7 @@ namespace Setup.Controllers
 
                     if (File.Exists(userSetupPath))
                     {
-                        StreamReader sr = File.OpenText(userSetupPath);
+                        sr = File.OpenText(userSetupPath);
                         String input;
                         Boolean stringCleaned = false;
                         while ((input = sr.ReadLine()) != null)
@@ -759,6 +772,11 @@ namespace Setup.Controllers
                 PublishUpdate("Failed to unpatch userSetup.mel");
                 PublishUpdate(e.Message);
                 return false;
+            }
+            finally
+            {
+                if (sr != null)
+                    sr.Close();
             }
             return true;
         }

@@ -370,13 +370,15 @@ namespace Setup.UI
             else
             {
                 string[] files = Directory.GetFiles(shelveFolder, "*.mel");
+                // Refilled on each visit, so the list holds the shelves of the folder now set.
+                m_cbxShelves.Items.Clear();
                 if (files.Length == 0)
                 {
                     Logger.Log(this, "Unable to find shelf files in:\n\r" + shelveFolder);
                     ShowError("Unable to find shelf files in:\n\r" + shelveFolder);
                     m_cbxShelves.Text = "Error";
                 }
-                else if (m_cbxShelves.Items.Count == 0)
+                else
                 {
                     foreach (string file in files)
                     {
@@ -1256,7 +1258,7 @@ namespace Setup.UI
             {
                 // StartAddinManager returns false. Every other state returns true.
                 case SetupControl.States.StartAddinManager: return false;
-                // On this page Next stays disabled until SelectedIndexChanged fires, so a selected
+                // On this page Next is enabled only while a version is selected, so a selected
                 // item is expected here. The removal flag set here is cleared again at StartSetup.
                 case SetupControl.States.Removal:
                     {
@@ -1510,11 +1512,11 @@ namespace Setup.UI
         }
 
         /// <summary>
-        /// Any selection change enables Next.
+        /// Next is enabled while a version is selected.
         /// </summary>
         private void _lbxAddinVersions_SelectedIndexChanged(object sender, EventArgs e)
         {
-            m_btnNext.Enabled = true;
+            m_btnNext.Enabled = _lbxAddinVersions.SelectedIndex != -1;
         }
 	}
 }
