@@ -45,6 +45,12 @@ namespace Tests
             Assert.DoesNotContain("hello", next);
             Assert.Contains("Logger Initialized", next);
             Assert.Contains("QCenterTests=>after", next);
+
+            Logger.Init("Tests", m_log, "test_log");
+            Logger.Log(this, "again");
+            next = Logger.GetText();
+            Assert.DoesNotContain("after", next);
+            Assert.Contains("QCenterTests=>again", next);
         }
 
         [Fact]

@@ -21,6 +21,15 @@ namespace Fenlenor.QCenter
             loggerName = key;
             filefullpath = path;
             Logger.defaultNamespace = defaultNamespace;
+            try
+            {
+                // A logger still registered under the key is closed, so that its file is released
+                // and Instance makes a new logger on the stream below.
+                ((NSpring.Logging.Loggers.StreamLogger)NSpring.Logging.Logger.GetLogger(key)).Close();
+            }
+            catch
+            {
+            }
             loggerStream = File.Create(path);
             Logger.Instance.Log("Logger Initialized");
         }
