@@ -1,5 +1,5 @@
 // Stand-in for the NSpring.Logging library, which no package registry serves: only the members
-// that 003_FenlenorQCenter/src/Logger.cs calls, written from those calls.
+// that Fenlenor.QCenter/src/Logger.cs calls, written from those calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
