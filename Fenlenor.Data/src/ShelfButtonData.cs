@@ -4,7 +4,7 @@ using System.Runtime;
 namespace Fenlenor.Data
 {
 	/// <summary>
-	/// Summary description for Shelfbuttondata.
+	/// Summary description for ShelfButtonData.
 	/// </summary>
 	[Serializable]
 	public class ShelfButtonData
@@ -17,10 +17,10 @@ namespace Fenlenor.Data
 		public ShelfButtonData()
 		{
 		}
-		public ShelfButtonData( string m_sLabel, string m_sCommand )
+		public ShelfButtonData( string label, string command )
 		{
-			this.m_sLabel = m_sLabel;
-			this.m_sCommand = m_sCommand;
+			m_sLabel = label;
+			m_sCommand = command;
 		}
 		public string Label
 		{
