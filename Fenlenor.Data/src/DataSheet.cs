@@ -15,9 +15,8 @@ namespace Fenlenor.Data
             m_aMayaVersions= new VersionDataArray();
             m_aIconFiles= new FileDataArray();
             m_ShelfButtonsArray= new ShelfButtonDataArray();
-            // An all-zero Guid, the same value as Guid.Empty, so the sheet starts without a real
-            // identifier until UniqueID is set.
-            m_UniqueID= new Guid("00000000-0000-0000-0000-000000000000");
+            // The sheet starts without a real identifier until UniqueID is set.
+            m_UniqueID= Guid.Empty;
 
             m_sUserSetupLines=null;
             m_bIncludesAddinManager=true;
@@ -174,12 +173,12 @@ namespace Fenlenor.Data
         /// Returns null when the entry yields no data; the contents are only filled after
         /// ReadContents has run.
         /// </summary>
-        public byte[] GetIconByteArray(int p)
+        public byte[] GetIconByteArray(int index)
             {
-            FileData xfd=m_aIconFiles.GetFileData(p);
+            FileData fileData=m_aIconFiles.GetFileData(index);
 
-            if(xfd!=null)
-                return(xfd.Contents);
+            if(fileData!=null)
+                return(fileData.Contents);
             else
                 return(null);
             }

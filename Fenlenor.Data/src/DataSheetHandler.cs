@@ -120,8 +120,7 @@ namespace Fenlenor.Data
 		/// <returns></returns>
 		public string GetVersionString(int i)
 		{
-			VersionData mayaVersion = m_dataSheet.MayaVersions[i] as VersionData;
-			return mayaVersion.ToString();
+			return m_dataSheet.MayaVersions[i].ToString();
 		}
 
 		/// <summary>
@@ -140,15 +139,13 @@ namespace Fenlenor.Data
 			int i;
 			for (i = 0; i < m_dataSheet.MayaVersions.Count - 1; i++)
 			{
-				VersionData mayaVersion = m_dataSheet.MayaVersions[i] as VersionData;
-				text += "Maya " + mayaVersion + ", ";
+				text += "Maya " + m_dataSheet.MayaVersions[i] + ", ";
 			}
 
 			// Adds the last one
 			if (m_dataSheet.MayaVersions.Count != 0)
 			{
-				VersionData mayaVersion = m_dataSheet.MayaVersions[i] as VersionData;
-				text += "Maya " + mayaVersion;
+				text += "Maya " + m_dataSheet.MayaVersions[i];
 			}
 			else
 			{
@@ -176,8 +173,7 @@ namespace Fenlenor.Data
 		/// <returns></returns>
 		public string GetScriptFileName(Data.VersionData mayaVersion, int index)
 		{
-			string result = mayaVersion.GetFileName(index, VersionData.FileTypes.Script);
-			return result;
+			return mayaVersion.GetFileName(index, VersionData.FileTypes.Script);
 		}
 		public int GetNumberOfType(string version, VersionData.FileTypes type)
 		{
@@ -187,8 +183,7 @@ namespace Fenlenor.Data
 		public string GetFileName(string version, VersionData.FileTypes type, int index)
 		{
 			VersionData mayaVersion = m_dataSheet.MayaVersions[version];
-			string result = mayaVersion.GetFileName(index, type);
-			return result;
+			return mayaVersion.GetFileName(index, type);
 		}
 		/// <summary>
 		/// Removes a script filename from the list of scripts
@@ -214,8 +209,7 @@ namespace Fenlenor.Data
 		public string GetPluginFileName(string version, int index)
 		{
 			VersionData mayaVersion = m_dataSheet.MayaVersions[version];
-			string result = mayaVersion.GetFileName(index, VersionData.FileTypes.Plugin);
-			return result;
+			return mayaVersion.GetFileName(index, VersionData.FileTypes.Plugin);
 		}
 		public void RemovePluginFile(string version, string filename)
 		{
@@ -587,8 +581,7 @@ namespace Fenlenor.Data
 		/// <returns></returns>
 		public bool IncludesShelfButtons()
 		{
-			int numButtons = m_dataSheet.NumberOfShelfButtons;
-			return numButtons > 0;
+			return m_dataSheet.NumberOfShelfButtons > 0;
 		}
 
 		/// <summary>
@@ -598,8 +591,7 @@ namespace Fenlenor.Data
 		/// <returns></returns>
 		public bool IncludesScripts(string version)
 		{
-			int num = m_dataSheet.MayaVersions[version].NumberOfFiles(VersionData.FileTypes.Script);
-			return num > 0;
+			return m_dataSheet.MayaVersions[version].NumberOfFiles(VersionData.FileTypes.Script) > 0;
 		}
 
 		/// <summary>
@@ -609,8 +601,7 @@ namespace Fenlenor.Data
 		/// <returns></returns>
 		public bool IncludesPlugins(string version)
 		{
-			int num = m_dataSheet.MayaVersions[version].NumberOfFiles(VersionData.FileTypes.Plugin);
-			return num > 0;
+			return m_dataSheet.MayaVersions[version].NumberOfFiles(VersionData.FileTypes.Plugin) > 0;
 		}
 
 		/// <summary>
@@ -619,8 +610,7 @@ namespace Fenlenor.Data
 		/// <returns></returns>
 		public bool IncludesIcons()
 		{
-			int num = m_dataSheet.NumberOfIcons;
-			return num > 0;
+			return m_dataSheet.NumberOfIcons > 0;
 		}
 
 		public bool IncludesStartupScript()
@@ -628,20 +618,17 @@ namespace Fenlenor.Data
 			return (m_dataSheet.UserSetupLines != "" && m_dataSheet.UserSetupLines != null);
 		}
 		
-		public byte[] GetFileBytes(string version, VersionData.FileTypes type, int p)
+		public byte[] GetFileBytes(string version, VersionData.FileTypes type, int index)
 		{
-			byte[] bytes = m_dataSheet.MayaVersions[version].GetFileByteArray( type, p );
-			return bytes;
+			return m_dataSheet.MayaVersions[version].GetFileByteArray( type, index );
 		}
-		public byte[] GetIconFileBytes(int p)
+		public byte[] GetIconFileBytes(int index)
 		{
-			byte[] bytes = m_dataSheet.GetIconByteArray(p);
-			return bytes;
+			return m_dataSheet.GetIconByteArray(index);
 		}
 		public byte[] GetReadMeFileBytes()
 		{
-			byte[] readme = m_dataSheet.ReadMeFile.Contents;
-			return readme;
+			return m_dataSheet.ReadMeFile.Contents;
 		}
 
 		/// <summary>
@@ -676,7 +663,7 @@ namespace Fenlenor.Data
 		{
 			if ( index < m_dataSheet.ShelfButtons.Count )
 			{
-				return m_dataSheet.ShelfButtons[index] as ShelfButtonData;
+				return m_dataSheet.ShelfButtons[index];
 			}
 
 			return null;
@@ -734,9 +721,7 @@ namespace Fenlenor.Data
 		public bool ReadContents(out string errors)
 		{   
 
-			bool success = m_dataSheet.ReadContents(out errors);
-			
-			return success;
+			return m_dataSheet.ReadContents(out errors);
 		}
 
 		/// <summary>
@@ -747,9 +732,7 @@ namespace Fenlenor.Data
 		public bool ValidatePaths(out string errors)
 		{   
 
-			bool success = m_dataSheet.ValidatePaths(out errors);
-			
-			return success;
+			return m_dataSheet.ValidatePaths(out errors);
 		}
 
 		/// <summary>
@@ -784,9 +767,9 @@ namespace Fenlenor.Data
 				return ( m_dataSheet.DataURL != null );
 			}
 		}
-		public void SetDataURL(string p)
+		public void SetDataURL(string url)
 		{
-			m_dataSheet.DataURL = p;
+			m_dataSheet.DataURL = url;
 		}
 
 		public string GetDataURL()
@@ -794,9 +777,9 @@ namespace Fenlenor.Data
 			return m_dataSheet.DataURL;
 		}
 
-		public void SetIncludeAddinManager(bool b)
+		public void SetIncludeAddinManager(bool include)
 		{
-			m_dataSheet.IncludesAddinManager = b;
+			m_dataSheet.IncludesAddinManager = include;
 		}
 
 		public bool IncludesAddinManager()

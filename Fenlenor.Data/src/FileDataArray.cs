@@ -20,19 +20,15 @@ namespace Fenlenor.Data
 			if ( IndexOf( path ) != -1 )
 				return true;
 
-			FileData fileData = null;
-
-			fileData = new FileData( path );
-			
 			// Add it to the array
-			base.Add( fileData );
+			base.Add( new FileData( path ) );
 
 			return true;
 		}
 		public int IndexOf( string value )
 		{
 			int i=0;
-			while ( i<Count && ((FileData) GetFileData(i)).Path!=value )
+			while ( i<Count && GetFileData(i).Path!=value )
 			{
 				i++;
 			}

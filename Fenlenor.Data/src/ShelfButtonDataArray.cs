@@ -23,9 +23,7 @@ namespace Fenlenor.Data
 		{
 			get
 			{	
-				ShelfButtonData result = Find( label );
-
-				return result;
+				return Find( label );
 			}
 			set
 			{

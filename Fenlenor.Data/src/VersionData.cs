@@ -186,17 +186,17 @@ namespace Fenlenor.Data
 			}
 		}
 
-		public byte[] GetFileByteArray(FileTypes fileTypes, int p)
+		public byte[] GetFileByteArray(FileTypes type, int index)
 		{
 			FileData data = null;
-			switch ( fileTypes )
+			switch ( type )
 			{
 				case FileTypes.Script:
-					data = m_aScriptFiles.GetFileData( p );
+					data = m_aScriptFiles.GetFileData( index );
 					break;
 
 				case FileTypes.Plugin:
-					data = m_aPluginFiles.GetFileData( p );
+					data = m_aPluginFiles.GetFileData( index );
 					break;
 
 				default:
@@ -216,7 +216,7 @@ namespace Fenlenor.Data
 			FileData data;
 			for ( int i=0 ; i<m_aScriptFiles.Count ; i++)
 			{
-				data = (FileData) m_aScriptFiles.GetFileData(i);
+				data = m_aScriptFiles.GetFileData(i);
 				if ( !data.ReadContents() )
 				{
 					errors += "Cannot open " + data.Path + "\r";
@@ -225,7 +225,7 @@ namespace Fenlenor.Data
 
 			for ( int i=0 ; i<m_aPluginFiles.Count ; i++)
 			{
-				data = (FileData) m_aPluginFiles.GetFileData(i);
+				data = m_aPluginFiles.GetFileData(i);
 				if ( !data.ReadContents() )
 				{
 					errors += "Cannot open " + data.Path + "\r";
@@ -245,7 +245,7 @@ namespace Fenlenor.Data
 			FileData data;
 			for ( int i=0 ; i<m_aScriptFiles.Count ; i++)
 			{
-				data = (FileData) m_aScriptFiles.GetFileData(i);
+				data = m_aScriptFiles.GetFileData(i);
 				if ( !data.ValidatePath() )
 				{
 					errors += "Cannot open " + data.Path + "\r";
@@ -261,7 +261,7 @@ namespace Fenlenor.Data
 
 			for ( int i=0 ; i<m_aPluginFiles.Count ; i++)
 			{
-				data = (FileData) m_aPluginFiles.GetFileData(i);
+				data = m_aPluginFiles.GetFileData(i);
 				if ( !data.ValidatePath() )
 				{
 					errors += "Cannot open " + data.Path + "\r";
