@@ -73,7 +73,7 @@ namespace Tests
             Wizard wizard = StartManager(NewPackage(true, null));
             Assert.Equal("Addin Manager", wizard.Page);
             Assert.Equal("Hello Add-in Manager", wizard.Form.Text);
-            Assert.Equal("Welcome to Hello Addin Manager.", wizard.Get<Label>("_tbxWelcomeAddin").Text);
+            Assert.Equal("Welcome to Hello Addin Manager.", wizard.Get<Label>("_lblWelcomeAddin").Text);
             Assert.True(wizard.Get<Button>("_btnRemove").Enabled);
             Assert.True(wizard.Get<Button>("_btnReinstall").Enabled);
             Assert.False(wizard.Get<Button>("_btnOnlineUpdate").Enabled);

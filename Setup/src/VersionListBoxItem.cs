@@ -8,17 +8,17 @@ namespace Setup
     /// </summary>
     public class VersionListBoxItem
     {
-        String _name, _version;
+        String _displayText, _version;
 
         public VersionListBoxItem(String name, String version)
         {
-            _name = name + " For Maya " + version;
+            _displayText = name + " For Maya " + version;
             _version = version;
         }
 
         public override String ToString()
         {
-            return _name;
+            return _displayText;
         }
 
         public String Version

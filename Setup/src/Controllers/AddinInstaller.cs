@@ -233,9 +233,9 @@ namespace Setup.Controllers
             Logger.Log(this, "Removing " + type.ToString() + " Files");
             try
             {
-                int numberOfScripts = m_DataSheetHandler.GetNumberOfType(m_InstallInfo.Version, type);
+                int numberOfFiles = m_DataSheetHandler.GetNumberOfType(m_InstallInfo.Version, type);
 
-                for (int i = 0; i < numberOfScripts; i++)
+                for (int i = 0; i < numberOfFiles; i++)
                 {
                     String fileName = m_DataSheetHandler.GetFileName(m_InstallInfo.Version, type, i);
 
@@ -390,8 +390,7 @@ namespace Setup.Controllers
             Logger.Log(this, "Copying Icon Files");
             try
             {
-                Boolean hasIcons = m_DataSheetHandler.IncludesIcons();
-                if (hasIcons)
+                if (m_DataSheetHandler.IncludesIcons())
                 {
                     int i = 0;
                     byte[] iconBytes = m_DataSheetHandler.GetIconFileBytes(i);
@@ -562,7 +561,7 @@ namespace Setup.Controllers
                             if (input.LastIndexOf("shelfButton") != -1) // Begin shelfButton Instance
                             {
                                 String shelfButton = input + '\n';
-                                bool include = false; ;
+                                bool include = false;
                                 // A block that is not closed by a ";" line makes ReadLine return
                                 // null and the loop throw, which is then reported as an unpatch
                                 // failure.

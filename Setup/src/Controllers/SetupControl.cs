@@ -416,7 +416,7 @@ namespace Setup.Controllers
             SetState(States.Removal);
         }
 
-        public void Reintall()
+        public void Reinstall()
         {
             m_Removal = false;
             SetState(States.StartSetup);
@@ -444,7 +444,7 @@ namespace Setup.Controllers
                     throw new InvalidDataException("The downloaded file is not an add-in package");
                 File.Copy(download, ProgramFolder + "\\" + AddinInstaller.DATAFILE, true);
                 m_DataSheetHandler = update;
-                Reintall();
+                Reinstall();
             }
             catch (Exception e)
             {

@@ -16,8 +16,8 @@ namespace Setup.Data
         /// </summary>
         public ShelfData(String path)
         {
-            System.IO.FileInfo i = new System.IO.FileInfo(path);
-            m_fileName = i.Name.Substring(0, i.Name.LastIndexOf("."));
+            System.IO.FileInfo file = new System.IO.FileInfo(path);
+            m_fileName = file.Name.Substring(0, file.Name.LastIndexOf("."));
             m_path = path;
         }
 

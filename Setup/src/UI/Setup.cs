@@ -60,7 +60,7 @@ namespace Setup.UI
         private GroupBox _sGrpPluginsFolder;
         private GroupBox _sGrpPrefsFolder;
         private GroupBox grpStartAddinManager;
-        private Label _tbxWelcomeAddin;
+        private Label _lblWelcomeAddin;
         private Label label9;
         private GroupBox grpMSXMissing;
         private Label label7;
@@ -274,13 +274,13 @@ namespace Setup.UI
             
             this.Text = _control.GetAddinName() + " Add-in Manager";
 
-            _tbxWelcomeAddin.Text = "Welcome to " + _control.GetAddinName() + " Addin Manager.";
+            _lblWelcomeAddin.Text = "Welcome to " + _control.GetAddinName() + " Addin Manager.";
             // Centres the welcome label in the group after its text changes. AutoSize has already
             // resized the label by then. With the designer sizes, 424 / 2 - 142 / 2 = 212 - 71 =
             // 141.
-            _tbxWelcomeAddin.Location = new Point(
-                (int)((double)grpStartAddinManager.Width / 2.0 - _tbxWelcomeAddin.Width / 2.0),
-                _tbxWelcomeAddin.Location.Y);
+            _lblWelcomeAddin.Location = new Point(
+                (int)(grpStartAddinManager.Width / 2.0 - _lblWelcomeAddin.Width / 2.0),
+                _lblWelcomeAddin.Location.Y);
 
             // Online Update and Remove are enabled according to the controller. Reinstall is
             // always left enabled.
@@ -331,14 +331,14 @@ namespace Setup.UI
             ShelfData preselectShelf = _control.GetShelf();
             if (preselectShelf != null)
             {
-                int countind = 0;
+                int index = 0;
                 // This is a linear search matching shelves by their ToString text, not by
                 // reference. If no entry matches, the current selection is left unchanged.
-                for (;(countind < (m_cbxShelves.Items.Count)) &&
-                    (((ShelfData)m_cbxShelves.Items[countind]).ToString() != preselectShelf.ToString()); countind++) ;
+                for (;(index < (m_cbxShelves.Items.Count)) &&
+                    (m_cbxShelves.Items[index].ToString() != preselectShelf.ToString()); index++) ;
                 
-                if (countind < m_cbxShelves.Items.Count)
-                    m_cbxShelves.SelectedIndex = countind;
+                if (index < m_cbxShelves.Items.Count)
+                    m_cbxShelves.SelectedIndex = index;
             }
             else
                 m_cbxShelves.SelectedIndex = -1;
@@ -355,13 +355,13 @@ namespace Setup.UI
         private void PopulateShelves()
         {
             Logger.Log(this, "Populating Shelves");
-            String shelveFolder = m_tbxPrefsPath.Text + "\\Shelves";
+            String shelvesFolder = m_tbxPrefsPath.Text + "\\Shelves";
             // Without a Shelves folder, shelf buttons are forced off and the checkbox is locked.
             // Setting Checked raises CheckedChanged, which disables the shelf combo. A later visit
             // that finds the folder unlocks and unchecks it again.
-            if (!Directory.Exists(shelveFolder))
+            if (!Directory.Exists(shelvesFolder))
             {
-                Logger.Log(this, "The Shelves directory is missing: " + shelveFolder);
+                Logger.Log(this, "The Shelves directory is missing: " + shelvesFolder);
                 ShowError("The Shelves directory is missing, please recheck your preferences path", "Preference Directory");
                 m_cbxDontInstallSB.Checked = true;
                 m_cbxDontInstallSB.Enabled = false;
@@ -369,13 +369,13 @@ namespace Setup.UI
             }
             else
             {
-                string[] files = Directory.GetFiles(shelveFolder, "*.mel");
+                string[] files = Directory.GetFiles(shelvesFolder, "*.mel");
                 // Refilled on each visit, so the list holds the shelves of the folder now set.
                 m_cbxShelves.Items.Clear();
                 if (files.Length == 0)
                 {
-                    Logger.Log(this, "Unable to find shelf files in:\n\r" + shelveFolder);
-                    ShowError("Unable to find shelf files in:\n\r" + shelveFolder);
+                    Logger.Log(this, "Unable to find shelf files in:\n\r" + shelvesFolder);
+                    ShowError("Unable to find shelf files in:\n\r" + shelvesFolder);
                     m_cbxShelves.Text = "Error";
                 }
                 else
@@ -569,7 +569,7 @@ namespace Setup.UI
 			this._btnReinstall = new System.Windows.Forms.Button();
 			this._btnOnlineUpdate = new System.Windows.Forms.Button();
 			this.label9 = new System.Windows.Forms.Label();
-			this._tbxWelcomeAddin = new System.Windows.Forms.Label();
+			this._lblWelcomeAddin = new System.Windows.Forms.Label();
 			this.grpMSXMissing = new System.Windows.Forms.GroupBox();
 			this.label6 = new System.Windows.Forms.Label();
 			this.label7 = new System.Windows.Forms.Label();
@@ -1029,7 +1029,7 @@ namespace Setup.UI
 			this.grpStartAddinManager.Controls.Add(this._btnReinstall);
 			this.grpStartAddinManager.Controls.Add(this._btnOnlineUpdate);
 			this.grpStartAddinManager.Controls.Add(this.label9);
-			this.grpStartAddinManager.Controls.Add(this._tbxWelcomeAddin);
+			this.grpStartAddinManager.Controls.Add(this._lblWelcomeAddin);
 			this.grpStartAddinManager.Location = new System.Drawing.Point(152, 8);
 			this.grpStartAddinManager.Name = "grpStartAddinManager";
 			this.grpStartAddinManager.Size = new System.Drawing.Size(424, 312);
@@ -1081,15 +1081,15 @@ namespace Setup.UI
 			this.label9.TabIndex = 9;
 			this.label9.Text = "What would you like to do?";
 			// 
-			// _tbxWelcomeAddin
+			// _lblWelcomeAddin
 			// 
-			this._tbxWelcomeAddin.AutoSize = true;
-			this._tbxWelcomeAddin.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this._tbxWelcomeAddin.Location = new System.Drawing.Point(141, 27);
-			this._tbxWelcomeAddin.Name = "_tbxWelcomeAddin";
-			this._tbxWelcomeAddin.Size = new System.Drawing.Size(142, 13);
-			this._tbxWelcomeAddin.TabIndex = 8;
-			this._tbxWelcomeAddin.Text = "Welcome to Addin Manager,";
+			this._lblWelcomeAddin.AutoSize = true;
+			this._lblWelcomeAddin.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this._lblWelcomeAddin.Location = new System.Drawing.Point(141, 27);
+			this._lblWelcomeAddin.Name = "_lblWelcomeAddin";
+			this._lblWelcomeAddin.Size = new System.Drawing.Size(142, 13);
+			this._lblWelcomeAddin.TabIndex = 8;
+			this._lblWelcomeAddin.Text = "Welcome to Addin Manager,";
 			// 
 			// grpMSXMissing
 			// 
@@ -1301,9 +1301,7 @@ namespace Setup.UI
             // Skips past the last "Maya" and the one space after it, matching the "Maya " prefix
             // added in PopulateVersions. For "Maya 2011", LastIndexOf gives 0, 0 + 4 + 1 = 5, and
             // Substring(5) returns "2011".
-            string version =
-                stringMayaVersion.Substring(stringMayaVersion.LastIndexOf("Maya") + "Maya".Length + 1);
-            return version;
+            return stringMayaVersion.Substring(stringMayaVersion.LastIndexOf("Maya") + "Maya".Length + 1);
         }
 
         internal bool VerifyState(SetupControl.States eState)
@@ -1484,7 +1482,7 @@ namespace Setup.UI
         private void _btnReinstall_Click(object sender, EventArgs e)
         {
             Logger.Log(this, "User clicked the 'Reinstall' button");
-            _control.Reintall();
+            _control.Reinstall();
         }
 
         private void _btnRemove_Click(object sender, EventArgs e)
