@@ -99,33 +99,33 @@ namespace Fenlenor.Data
 
 		public int CompareTo(object obj)
 		{
-			string vOld = this.m_sVersion;
-			string vNew = ((VersionData) obj).m_sVersion;
+			string thisVersion = this.m_sVersion;
+			string otherVersion = ((VersionData) obj).m_sVersion;
 
-			QCenter.Logger.Log(this, "Comparing \"" + vOld + "\" to \"" + vNew + "\"");
+			QCenter.Logger.Log(this, "Comparing \"" + thisVersion + "\" to \"" + otherVersion + "\"");
 			float v1, v2;
 			int i;
 
 			try
 			{
-				i = vNew.LastIndexOf("-x64");
+				i = otherVersion.LastIndexOf("-x64");
 				if ( i  != -1 )
-					v2 = float.Parse( vNew.Remove( vNew.LastIndexOf("-x64"), "-x64".Length ), CultureInfo.InvariantCulture );
+					v2 = float.Parse( otherVersion.Remove( otherVersion.LastIndexOf("-x64"), "-x64".Length ), CultureInfo.InvariantCulture );
 				else
-					v2 = float.Parse( vNew, CultureInfo.InvariantCulture );
+					v2 = float.Parse( otherVersion, CultureInfo.InvariantCulture );
 
 			}
 			catch(Exception e)
 			{
-				QCenter.Logger.Log(this, "Failed to parse \""+vNew+"\"");
+				QCenter.Logger.Log(this, "Failed to parse \""+otherVersion+"\"");
 				QCenter.Logger.Log(this, e.Message);
 
 
-				i = vNew.LastIndexOf("-x64");
+				i = otherVersion.LastIndexOf("-x64");
 				if ( i  != -1 )
 				{
-					QCenter.Logger.Log(this, "v2.LastIndexOf(\"-x64\") : " + vNew.LastIndexOf("-x64"));
-					QCenter.Logger.Log(this, "v2.Remove(v2.LastIndexOf(\"-x64\"), \"-x64\".Length) : " + vNew.Remove( vNew.LastIndexOf("-x64"), "-x64".Length ));
+					QCenter.Logger.Log(this, "v2.LastIndexOf(\"-x64\") : " + otherVersion.LastIndexOf("-x64"));
+					QCenter.Logger.Log(this, "v2.Remove(v2.LastIndexOf(\"-x64\"), \"-x64\".Length) : " + otherVersion.Remove( otherVersion.LastIndexOf("-x64"), "-x64".Length ));
 				}
 
 				throw e;
@@ -133,22 +133,22 @@ namespace Fenlenor.Data
 
 			try
 			{
-				i = vOld.LastIndexOf("-x64");
+				i = thisVersion.LastIndexOf("-x64");
 				if ( i  != -1 )
-					v1 = float.Parse( vOld.Remove( vOld.LastIndexOf("-x64"), "-x64".Length ), CultureInfo.InvariantCulture );
+					v1 = float.Parse( thisVersion.Remove( thisVersion.LastIndexOf("-x64"), "-x64".Length ), CultureInfo.InvariantCulture );
 				else
-					v1 = float.Parse( vOld, CultureInfo.InvariantCulture );
+					v1 = float.Parse( thisVersion, CultureInfo.InvariantCulture );
 			}
 			catch(Exception e)
 			{
-				QCenter.Logger.Log(this, "Failed to parse \""+vOld+"\"");
+				QCenter.Logger.Log(this, "Failed to parse \""+thisVersion+"\"");
 				QCenter.Logger.Log(this, e.Message);
 
-				i = vOld.LastIndexOf("-x64");
+				i = thisVersion.LastIndexOf("-x64");
 				if ( i  != -1 )
 				{
-					QCenter.Logger.Log(this, "v1.LastIndexOf(\"-x64\") : " + vOld.LastIndexOf("-x64"));
-					QCenter.Logger.Log(this, "v1.Remove(v1.LastIndexOf(\"-x64\"), \"-x64\".Length) : " + vOld.Remove( vOld.LastIndexOf("-x64"), "-x64".Length ));
+					QCenter.Logger.Log(this, "v1.LastIndexOf(\"-x64\") : " + thisVersion.LastIndexOf("-x64"));
+					QCenter.Logger.Log(this, "v1.Remove(v1.LastIndexOf(\"-x64\"), \"-x64\".Length) : " + thisVersion.Remove( thisVersion.LastIndexOf("-x64"), "-x64".Length ));
 				}
 
 				
@@ -165,7 +165,7 @@ namespace Fenlenor.Data
 			}
 			else
 			{
-				return vOld.CompareTo(vNew);
+				return thisVersion.CompareTo(otherVersion);
 			}
 		}
 

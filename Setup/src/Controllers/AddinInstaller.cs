@@ -34,10 +34,10 @@ namespace Setup.Controllers
 
         bool _Quiet; 
 
-        public AddinInstaller(DataSheetHandler dsh, Setup.Data.VersionInstallInfo ii)
+        public AddinInstaller(DataSheetHandler dataSheetHandler, Setup.Data.VersionInstallInfo installInfo)
         {
-            m_DataSheetHandler = dsh;
-            m_InstallInfo = ii;
+            m_DataSheetHandler = dataSheetHandler;
+            m_InstallInfo = installInfo;
         }
 
 
